@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TreeViewAdv
+{
+    public partial class App : Application
+    {
+    }
+}
