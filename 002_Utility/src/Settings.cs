@@ -300,7 +300,7 @@ namespace Utility
             System.Reflection.Assembly systemAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             //add explicit path to notes and settings file
-            string path = systemAssembly.Location.Substring(0, systemAssembly.Location.LastIndexOf("\\"));
+            string path = systemAssembly.Location.Substring(0, systemAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar));
             // Prefixing both file names with the program folder mutates the static fields, so
             // calling Load a second time would prefix the path again.
             NotesFile = path + "\\" + NotesFile;
@@ -405,11 +405,11 @@ namespace Utility
 
         /// <summary>
         /// Writes the current property values, not the defaults, so whatever callers set since Load
-        /// is what gets stored.
+        /// is what gets stored. Returns true when the file was written, false when writing threw.
         /// </summary>
         public static bool Save()
         {
-            bool fail = true;
+            bool written = true;
             StreamWriter sw = null;
             try
             {
@@ -429,16 +429,14 @@ namespace Utility
             }
             catch (Exception)
             {
+                written = false;
             }
             finally
             {
-                // This runs whether or not writing succeeded, so Save always returns false, even
-                // after an exception was swallowed by the empty catch above.
-                fail = false;
                 if (sw != null)
                     sw.Close();
             }
-            return fail;
+            return written;
         }
     }
 }

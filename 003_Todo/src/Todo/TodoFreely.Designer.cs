@@ -271,6 +271,8 @@ namespace Todo {
             this._textboxFind.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this._textboxFind.Name = "_textboxFind";
             this._textboxFind.Size = new System.Drawing.Size(100, 25);
+            // Mono sizes a tool strip text box by its text, which would leave the empty box 0 wide.
+            this._textboxFind.TextBox.MinimumSize = this._textboxFind.Size;
             this._textboxFind.KeyUp += new System.Windows.Forms.KeyEventHandler(this._textboxFind_KeyUp);
             // 
             // toolStripLabel1
