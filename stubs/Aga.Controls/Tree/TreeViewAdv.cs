@@ -650,8 +650,9 @@ namespace Aga.Controls.Tree
             {
                 _dragReady = false;
                 _pendingClick = null;
-                TreeNodeAdv[] nodes = new TreeNodeAdv[SelectedNodes.Count];
-                SelectedNodes.CopyTo(nodes, 0);
+                ReadOnlyCollection<TreeNodeAdv> selected = SelectedNodes;
+                TreeNodeAdv[] nodes = new TreeNodeAdv[selected.Count];
+                selected.CopyTo(nodes, 0);
                 if (nodes.Length > 0 && ItemDrag != null)
                     ItemDrag(this, new ItemDragEventArgs(MouseButtons.Left, nodes));
                 DropPosition = new DropPosition();
