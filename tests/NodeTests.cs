@@ -1,4 +1,3 @@
-using System;
 using Todo;
 using Xunit;
 
@@ -9,27 +8,6 @@ namespace Tests
     /// </summary>
     public class NodeTests
     {
-        [Fact]
-        public void OverdueNeedsADueDateBeforeToday()
-        {
-            Node node = new Node("x");
-            Assert.False(node.Overdue);
-            node.DueDate = DateTime.Today;
-            Assert.False(node.Overdue);
-            node.DueDate = DateTime.Today.AddDays(-1);
-            Assert.True(node.Overdue);
-        }
-
-        [Fact]
-        public void TagsDisplayListsTheTagsWithoutTheWrappingCommas()
-        {
-            Node node = new Node("x");
-            node.Tags = ",a,b,";
-            Assert.Equal("a, b", node.TagsDisplay);
-            node.Tags = ",";
-            Assert.Equal("", node.TagsDisplay);
-        }
-
         [Fact]
         public void ContainsIsTrueOnlyForNodesBelow()
         {

@@ -180,6 +180,10 @@ namespace Tests
                 Assert.Equal(2, node.Status);
                 Assert.Equal(DateTime.MinValue, node.CompletedDate);
                 Assert.Same(Ui.Get<Image>(todo, "action"), node.Image);
+
+                Menu(todo, "redoToolStripMenuItem");
+                Assert.Equal(4, node.Status);
+                Assert.Equal(Today, node.CompletedDate);
             });
         }
 
@@ -211,6 +215,9 @@ namespace Tests
 
                 Menu(todo, "undoToolStripMenuItem");
                 Assert.Equal(Today, node.BeginDate);
+
+                Menu(todo, "redoToolStripMenuItem");
+                Assert.Equal("", node.BeginDateFormatted);
             });
         }
 

@@ -129,6 +129,7 @@ namespace Todo {
             _systemTrayIcon.MouseClick += new MouseEventHandler(_systemTrayIcon_MouseClick);
             _systemTrayIcon.ContextMenuStrip = systemTrayRightClick;
             Resize += new EventHandler(Todo_Resize);
+            FormClosed += new FormClosedEventHandler(Todo_FormClosed);
             Icon = Settings.TodoIcon;
             //testing tooltips
             viewTree.ShowNodeToolTips = true;
@@ -1464,7 +1465,7 @@ namespace Todo {
         #region system tray methods
         private void _systemTrayIcon_MouseClick(object sender, MouseEventArgs e) {
             if (e.Button == MouseButtons.Left) {
-                if (WindowState != FormWindowState.Minimized) {
+                if (ShowInTaskbar && WindowState != FormWindowState.Minimized) {
                     WindowState = FormWindowState.Minimized;
                 } else {
                     ShowInTaskbar = true;
@@ -1472,6 +1473,11 @@ namespace Todo {
                     Activate();
                 }
             }
+        }
+
+        private void Todo_FormClosed(object sender, FormClosedEventArgs e) {
+            // A tray icon still shown after the form has closed makes Mono fail when it ends.
+            _systemTrayIcon.Visible = false;
         }
         #endregion
       
