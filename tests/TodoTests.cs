@@ -480,8 +480,17 @@ namespace Tests
             Ui.Run(() =>
             {
                 TodoForm todo = Ui.Start(Ui.Note("A", 2), () => Settings.MinimizeToSystemTray = true, false);
-                Assert.Same(Settings.TodoIcon, Ui.Get<NotifyIcon>(todo, "_systemTrayIcon").Icon);
+                NotifyIcon icon = Ui.Get<NotifyIcon>(todo, "_systemTrayIcon");
+                Assert.Same(Settings.TodoIcon, icon.Icon);
                 todo.WindowState = FormWindowState.Minimized;
+                Ui.Call(todo, "OnResize", EventArgs.Empty);
+                Assert.False(todo.ShowInTaskbar);
+
+                Ui.Call(icon, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.True(todo.ShowInTaskbar);
+                Assert.Equal(FormWindowState.Normal, todo.WindowState);
+                Ui.Call(icon, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.Equal(FormWindowState.Minimized, todo.WindowState);
                 Ui.Call(todo, "OnResize", EventArgs.Empty);
                 Assert.False(todo.ShowInTaskbar);
 
