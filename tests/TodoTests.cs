@@ -157,6 +157,12 @@ namespace Tests
 
                 Menu(todo, "undoToolStripMenuItem");
                 Assert.Equal(new[] { "A", "B", "C", "D" }, TopTexts(todo));
+
+                // Captured later sibling first, as a selection made in that order gives them.
+                DeleteNodeCommand delete = new DeleteNodeCommand(todo, new[] { View(todo, Ui.Node(todo, 3)), View(todo, Ui.Node(todo, 1)) });
+                delete.Redo();
+                delete.Undo();
+                Assert.Equal(new[] { "A", "B", "C", "D" }, TopTexts(todo));
             });
         }
 
@@ -314,10 +320,10 @@ namespace Tests
             });
         }
 
-        private static void Drop(TodoForm todo, TreeNodeAdv node, Point point)
+        private static void Drop(TodoForm todo, object data, Point point)
         {
             Point screen = todo.viewTree.PointToScreen(point);
-            Ui.Call(todo.viewTree, "OnDragDrop", new DragEventArgs(new DataObject(new[] { node }), 0, screen.X, screen.Y,
+            Ui.Call(todo.viewTree, "OnDragDrop", new DragEventArgs(new DataObject(data), 0, screen.X, screen.Y,
                 DragDropEffects.Move, DragDropEffects.Move));
         }
 
@@ -329,7 +335,7 @@ namespace Tests
                 TodoForm todo = Ui.Start(Ui.Note("A", 2) + Ui.Note("B", 2) + Ui.Note("C", 2));
                 Node a = Ui.Node(todo, 0), b = Ui.Node(todo, 1);
                 TreeNodeAdv c = Ui.Select(todo, Ui.Node(todo, 2));
-                Drop(todo, c, Ui.RowPoint(todo.viewTree, View(todo, a), 60));
+                Drop(todo, new[] { c }, Ui.RowPoint(todo.viewTree, View(todo, a), 60));
                 Assert.Equal(new[] { "A", "B" }, TopTexts(todo));
                 Assert.Equal(new[] { "C" }, Texts(a));
 
@@ -337,7 +343,10 @@ namespace Tests
                 Assert.Equal(new[] { "A", "B", "C" }, TopTexts(todo));
                 Assert.Same(c, View(todo, (Node)c.Tag));
 
-                Drop(todo, c, Ui.RowPoint(todo.viewTree, View(todo, b), 60, 0.1));
+                Drop(todo, new[] { c }, Ui.RowPoint(todo.viewTree, View(todo, b), 60, 0.1));
+                Assert.Equal(new[] { "A", "C", "B" }, TopTexts(todo));
+
+                Drop(todo, "a file", Ui.RowPoint(todo.viewTree, View(todo, b), 60));
                 Assert.Equal(new[] { "A", "C", "B" }, TopTexts(todo));
             });
         }
@@ -379,6 +388,21 @@ namespace Tests
                 Menu(todo, "saveToolStripMenuItem1");
                 Assert.Equal(1, saved());
 
+                string notesFile = Settings.NotesFile;
+                Settings.NotesFile = notesFile + ".missing/notes.xml";
+                Menu(todo, "newNoteToolStripMenuItem");
+                ArrayList errors = Ui.Answer("OK");
+                try
+                {
+                    Menu(todo, "saveToolStripMenuItem1");
+                }
+                finally
+                {
+                    Settings.NotesFile = notesFile;
+                }
+                Assert.Equal(new[] { "Error saving file." }, errors.Cast<string>());
+                Assert.Equal("Todo Freely*", todo.Text);
+
                 Menu(todo, "newNoteToolStripMenuItem");
                 ArrayList captions = Ui.Answer("Cancel");
                 todo.Close();
@@ -388,7 +412,7 @@ namespace Tests
                 Ui.Answer("Yes");
                 todo.Close();
                 Assert.True(todo.IsDisposed);
-                Assert.Equal(2, saved());
+                Assert.Equal(3, saved());
             });
         }
 

@@ -355,9 +355,9 @@ namespace Utility
             // above; a key missing from the file also keeps its default.
             if (File.Exists(_settingsFile))
             {
-                // The reader is closed only on the normal path, so an exception from parsing
-                // leaves this file handle open.
-                StreamReader sr = File.OpenText(_settingsFile);
+                // The file is read whole and closed at once, so a line that throws while parsing
+                // leaves no file handle open.
+                StreamReader sr = new StreamReader(new MemoryStream(File.ReadAllBytes(_settingsFile)));
                 string line = "";
                 while (!sr.EndOfStream)
                 {

@@ -69,10 +69,13 @@ namespace Todo
 
         public override void Undo()
         {
-            // Inserts in capture order. With several siblings under one parent this gives the
-            // right positions only if the recorded indexes ascend, e.g. 1 then 3: inserting 1
-            // first leaves 3 still valid.
-            for (Int32 i = 0; i < _deletedNodeParents.Length; i++)
+            // Inserts in ascending index order, whatever the capture order: with siblings at 1
+            // and 3, inserting 1 first leaves 3 still valid.
+            Int32[] order = new Int32[_indexs.Length];
+            for (Int32 i = 0; i < order.Length; i++)
+                order[i] = i;
+            Array.Sort((Int32[])_indexs.Clone(), order);
+            foreach (Int32 i in order)
             {
                 // A parent with a null Tag is the tree root, so the node goes back into the
                 // model's top-level list.

@@ -543,8 +543,9 @@ namespace Todo {
             _neverSaved = _undo.Count == 0;
             // UTF8Encoding() with no arguments writes no byte order mark. The notes file is
             // overwritten in place.
-            XmlTextWriter fileWriter = new XmlTextWriter(Settings.NotesFile, new UTF8Encoding());
+            XmlTextWriter fileWriter = null;
             try {
+                fileWriter = new XmlTextWriter(Settings.NotesFile, new UTF8Encoding());
                 fileWriter.Formatting = Formatting.Indented;
                 fileWriter.WriteStartDocument();
                 fileWriter.WriteStartElement("Notes");
@@ -555,7 +556,9 @@ namespace Todo {
             } catch (Exception) {
                 returnValue = false;
             } finally {
-                fileWriter.Close();
+                if (fileWriter != null) {
+                    fileWriter.Close();
+                }
             }
             // On success this clears the dirty mark and moves the save point. A failed save leaves
             // the document marked as changed.
@@ -956,11 +959,21 @@ namespace Todo {
                 // break. Trim drops it.
                 ToolStripMenuItem menuItem = CreateNewTagItem(tempBox.Text.Trim());
                 tempBox.Clear();
-                editTagsToolStripMenuItem.DropDown.Items.Insert(editTagsToolStripMenuItem.DropDown.Items.Count - 1, menuItem);
-                // Checking the new item raises tagMenu_CheckedChanged, which applies the tag to
-                // the selected nodes and records the command.
-                menuItem.CheckState = CheckState.Checked;
-                _tagBar.Items.Add(CreateNewTagButton(menuItem.Text));
+                // A blank name makes no tag, and a name already in the menu checks that tag.
+                bool isNew = menuItem.Text.Length > 0;
+                foreach (ToolStripItem item in editTagsToolStripMenuItem.DropDown.Items) {
+                    if (isNew && item is ToolStripMenuItem && item.Text == menuItem.Text) {
+                        ((ToolStripMenuItem)item).CheckState = CheckState.Checked;
+                        isNew = false;
+                    }
+                }
+                if (isNew) {
+                    editTagsToolStripMenuItem.DropDown.Items.Insert(editTagsToolStripMenuItem.DropDown.Items.Count - 1, menuItem);
+                    // Checking the new item raises tagMenu_CheckedChanged, which applies the tag to
+                    // the selected nodes and records the command.
+                    menuItem.CheckState = CheckState.Checked;
+                    _tagBar.Items.Add(CreateNewTagButton(menuItem.Text));
+                }
                 rightClickMenu.Focus();
                 e.Handled = true;
             }
@@ -1030,6 +1043,10 @@ namespace Todo {
 
         private void viewTree_DragDrop(object sender, DragEventArgs e) {
             TreeViewAdv tree = sender as TreeViewAdv;
+            // Only rows of this tree can be moved, and only onto a row.
+            if (!e.Data.GetDataPresent(typeof(TreeNodeAdv[])) || tree.DropPosition.Node == null) {
+                return;
+            }
             tree.BeginUpdate();
             TreeNodeAdv[] nodes = e.Data.GetData(typeof(TreeNodeAdv[]))
                 as TreeNodeAdv[];
@@ -1070,6 +1087,10 @@ namespace Todo {
                 Node nextDropNode = dropNode;
                 if (tree.DropPosition.Position == NodePosition.After) {
                     nextDropNode = dropNode.NextNode;
+                }
+                // Dragged rows are detached below, so the drop goes before the next row that stays.
+                while (nextDropNode != null && Array.Exists(nodes, t => t.Tag == nextDropNode)) {
+                    nextDropNode = nextDropNode.NextNode;
                 }
                 foreach (TreeNodeAdv t in nodes) {
                     Node n = t.Tag as Node;
@@ -1300,17 +1321,29 @@ namespace Todo {
 
         #region Right Click on Node
         private void removeStartDateToolStripMenuItem_Click(object sender, EventArgs e) {
+            TreeNodeAdv[] tnas = new TreeNodeAdv[viewTree.SelectedNodes.Count];
+            DateTime[] dates = new DateTime[viewTree.SelectedNodes.Count];
+            int i = 0;
             foreach (TreeNodeAdv t in viewTree.SelectedNodes) {
+                tnas[i] = t;
+                dates[i++] = (t.Tag as Node).BeginDate;
                 (t.Tag as Node).BeginDate = DateTime.MinValue;
             }
+            CommandPerformed(new EditDateCommand(this, tnas, dates, DateTime.MinValue, true));
             Changed(false);
             Refresh();
         }
 
         private void removeDueDateToolStripMenuItem_Click(object sender, EventArgs e) {
+            TreeNodeAdv[] tnas = new TreeNodeAdv[viewTree.SelectedNodes.Count];
+            DateTime[] dates = new DateTime[viewTree.SelectedNodes.Count];
+            int i = 0;
             foreach (TreeNodeAdv t in viewTree.SelectedNodes) {
+                tnas[i] = t;
+                dates[i++] = (t.Tag as Node).DueDate;
                 (t.Tag as Node).DueDate = DateTime.MinValue;
             }
+            CommandPerformed(new EditDateCommand(this, tnas, dates, DateTime.MinValue, false));
             Changed(false);
             Refresh();
         }
@@ -1816,7 +1849,9 @@ namespace Todo {
         private void _options_Disposed(object sender, EventArgs e) {
             // Settings are saved when the window closes, and the reference is cleared so the next
             // click opens a new window.
-            Settings.Save();
+            if (!Settings.Save()) {
+                MessageBox.Show("There was an error saving the settings.", "Error saving settings.", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             _options = null;
         }
 
