@@ -25,8 +25,8 @@ namespace TreeViewAdv
             ElementoUniverso uni = new ElementoUniverso { Nombre = "Level 1" };
             ElementoFuente normal1 = new ElementoFuente { Nombre = "Level 1.1" };
             ElementoFuente normal2 = new ElementoFuente { Nombre = "Level 1.2" };
-            ElementoIndicador inidicador1 = new ElementoIndicador { Nombre = "Level 1.1.1" };
-            normal1.Indicadores.Add(inidicador1);
+            ElementoIndicador indicador1 = new ElementoIndicador { Nombre = "Level 1.1.1" };
+            normal1.Indicadores.Add(indicador1);
             uni.Fuentes.Add(normal1);
             uni.Fuentes.Add(normal2);
             modeloVista.Datos.Add(uni);
@@ -41,11 +41,11 @@ namespace TreeViewAdv
             // Add a new item to our data collection.  The add will trigger an update to the UI.
             ObservableCollection<ElementoFuente> lista = ((ElementoUniverso)modeloVista.Datos[0]).Fuentes;
             // Name follows the count before adding: with two sources, the new one is "Level 1.3".
-            ElementoFuente uni = new ElementoFuente { Nombre = $"Level 1.{lista.Count + 1}" };
-            lista.Add(uni);
+            ElementoFuente fuente = new ElementoFuente { Nombre = $"Level 1.{lista.Count + 1}" };
+            lista.Add(fuente);
 
             // Select our item.
-            modeloVista.ElementoSeleccionado = uni;
+            modeloVista.ElementoSeleccionado = fuente;
         }
 
         /// <summary>
@@ -60,11 +60,11 @@ namespace TreeViewAdv
             // Add a new item to our data collection.  The add will trigger an update to the UI.
             ObservableCollection<ElementoIndicador> lista = ((ElementoUniverso)modeloVista.Datos[0]).Fuentes[0].Indicadores;
             // With one indicator present, the new one is named "Level 1.1.2".
-            ElementoIndicador il = new ElementoIndicador { Nombre = $"Level 1.1.{lista.Count + 1}" };
-            lista.Add(il);
+            ElementoIndicador indicador = new ElementoIndicador { Nombre = $"Level 1.1.{lista.Count + 1}" };
+            lista.Add(indicador);
 
             // Select our item.
-            modeloVista.ElementoSeleccionado = il;
+            modeloVista.ElementoSeleccionado = indicador;
         }
     }
 }
