@@ -297,10 +297,10 @@ namespace Utility
             // until Load runs.
             IsXP = (Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor == 1);
 
-            System.Reflection.Assembly systemAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+            System.Reflection.Assembly utilityAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             //add explicit path to notes and settings file
-            string path = systemAssembly.Location.Substring(0, systemAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar));
+            string path = utilityAssembly.Location.Substring(0, utilityAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar));
             // Prefixing both file names with the program folder mutates the static fields, so
             // calling Load a second time would prefix the path again.
             NotesFile = path + "\\" + NotesFile;
@@ -308,7 +308,7 @@ namespace Utility
 
             //load resource
             TodoIcon = Icon.FromHandle(((Bitmap)Bitmap.FromStream
-                (systemAssembly.GetManifestResourceStream("Utility.todo.ico"))).GetHicon());
+                (utilityAssembly.GetManifestResourceStream("Utility.todo.ico"))).GetHicon());
 
             // Every public property reads a backing field that stays null or default until Load
             // copies the constants in. Load must run before any drawing code uses these values.
