@@ -12,7 +12,7 @@ namespace Todo
         private Todo _todo;
         private TreeNodeAdv[] _deletedNodes;
         private TreeNodeAdv[] _deletedNodeParents;
-        private int[] _indexs;
+        private int[] _indexes;
 
         public DeleteNodeCommand(Todo todo) : this(todo, null, true) { }
 
@@ -29,24 +29,24 @@ namespace Todo
             {
                 _deletedNodes = new TreeNodeAdv[todo.viewTree.SelectedNodes.Count];
                 _deletedNodeParents = new TreeNodeAdv[todo.viewTree.SelectedNodes.Count];
-                _indexs = new Int32[todo.viewTree.SelectedNodes.Count];
+                _indexes = new Int32[todo.viewTree.SelectedNodes.Count];
                 for (Int32 i = 0; i < todo.viewTree.SelectedNodes.Count; i++)
                 {
                     _deletedNodes[i] = todo.viewTree.SelectedNodes[i];
                     _deletedNodeParents[i] = todo.viewTree.SelectedNodes[i].Parent;
-                    _indexs[i] = todo.viewTree.SelectedNodes[i].Index;
+                    _indexes[i] = todo.viewTree.SelectedNodes[i].Index;
                 }
             }
             else
             {
                 _deletedNodes = new TreeNodeAdv[deletedNodes.Length];
                 _deletedNodeParents = new TreeNodeAdv[deletedNodes.Length];
-                _indexs = new Int32[deletedNodes.Length];
+                _indexes = new Int32[deletedNodes.Length];
                 for (Int32 i = 0; i < deletedNodes.Length; i++)
                 {
                     _deletedNodes[i] = deletedNodes[i];
                     _deletedNodeParents[i] = deletedNodes[i].Parent;
-                    _indexs[i] = deletedNodes[i].Index;
+                    _indexes[i] = deletedNodes[i].Index;
                 }
             }
         }
@@ -71,21 +71,21 @@ namespace Todo
         {
             // Inserts in ascending index order, whatever the capture order: with siblings at 1
             // and 3, inserting 1 first leaves 3 still valid.
-            Int32[] order = new Int32[_indexs.Length];
+            Int32[] order = new Int32[_indexes.Length];
             for (Int32 i = 0; i < order.Length; i++)
                 order[i] = i;
-            Array.Sort((Int32[])_indexs.Clone(), order);
+            Array.Sort((Int32[])_indexes.Clone(), order);
             foreach (Int32 i in order)
             {
                 // A parent with a null Tag is the tree root, so the node goes back into the
                 // model's top-level list.
                 if (_deletedNodeParents[i].Tag != null)
                 {
-                    ((Node)_deletedNodeParents[i].Tag).Nodes.Insert(_indexs[i], (Node)_deletedNodes[i].Tag);
+                    ((Node)_deletedNodeParents[i].Tag).Nodes.Insert(_indexes[i], (Node)_deletedNodes[i].Tag);
                 }
                 else
                 {
-                    _todo._model.Nodes.Insert(_indexs[i], (Node)_deletedNodes[i].Tag);
+                    _todo._model.Nodes.Insert(_indexes[i], (Node)_deletedNodes[i].Tag);
                 }
             }
             // expand all parents of re-added nodes

@@ -19,7 +19,7 @@ namespace Todo {
             this.actionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.onHoldToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.doneToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.somedToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.somedayToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.rightClickMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.newNoteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.newSubnoteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -70,7 +70,7 @@ namespace Todo {
             this.actionToolStripMenuItem,
             this.onHoldToolStripMenuItem,
             this.doneToolStripMenuItem,
-            this.somedToolStripMenuItem});
+            this.somedayToolStripMenuItem});
             this.iconMenu.Name = "iconMenu";
             this.iconMenu.Size = new System.Drawing.Size(155, 114);
             // 
@@ -106,13 +106,13 @@ namespace Todo {
             this.doneToolStripMenuItem.Text = "Done";
             this.doneToolStripMenuItem.Click += new System.EventHandler(this.doneToolStripMenuItem_Click);
             // 
-            // somedToolStripMenuItem
+            // somedayToolStripMenuItem
             // 
-            this.somedToolStripMenuItem.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
-            this.somedToolStripMenuItem.Name = "somedToolStripMenuItem";
-            this.somedToolStripMenuItem.Size = new System.Drawing.Size(154, 22);
-            this.somedToolStripMenuItem.Text = "Someday/Maybe";
-            this.somedToolStripMenuItem.Click += new System.EventHandler(this.somedToolStripMenuItem_Click);
+            this.somedayToolStripMenuItem.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
+            this.somedayToolStripMenuItem.Name = "somedayToolStripMenuItem";
+            this.somedayToolStripMenuItem.Size = new System.Drawing.Size(154, 22);
+            this.somedayToolStripMenuItem.Text = "Someday/Maybe";
+            this.somedayToolStripMenuItem.Click += new System.EventHandler(this.somedayToolStripMenuItem_Click);
             // 
             // rightClickMenu
             // 
@@ -474,7 +474,7 @@ namespace Todo {
         private System.Windows.Forms.ToolStripMenuItem actionToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem onHoldToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem doneToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem somedToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem somedayToolStripMenuItem;
         private System.Windows.Forms.ContextMenuStrip rightClickMenu;
         private System.Windows.Forms.ToolStripMenuItem newNoteToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem newSubnoteToolStripMenuItem;

@@ -16,7 +16,7 @@ using Utility;
 
 namespace Todo {
     public partial class Todo : Form {
-        #region variabe list
+        #region variable list
 
         #region consts
 
@@ -236,7 +236,7 @@ namespace Todo {
             actionToolStripMenuItem.Image = action;
             doneToolStripMenuItem.Image = done;
             onHoldToolStripMenuItem.Image = hold;
-            somedToolStripMenuItem.Image = someday;
+            somedayToolStripMenuItem.Image = someday;
 
         }
 
@@ -421,7 +421,7 @@ namespace Todo {
         /// <summary>
         /// Loads the notes file into the tree.
         /// </summary>
-        /// <return>Retruns false if there was an error.</return>
+        /// <return>Returns false if there was an error.</return>
         private bool LoadFile() {
             bool returnValue = true;
             viewTree.BeginUpdate();
@@ -1303,7 +1303,7 @@ namespace Todo {
             IconMenuItemClick(4);
         }
 
-        private void somedToolStripMenuItem_Click(object sender, EventArgs e) {
+        private void somedayToolStripMenuItem_Click(object sender, EventArgs e) {
             IconMenuItemClick(5);
         }
         #endregion
@@ -1697,14 +1697,14 @@ namespace Todo {
         /// ShouldBeUnfilteredByAction allows. A node is shown if it matches all three filters, or
         /// if it has a shown descendant, in which case it is expanded.
         /// </summary>
-        private bool FilterChildren(TreeNodeAdv tna, Node n, bool parentIsUnfilteredDates, bool parentIsUnfilteredActions, bool parentIsUnfiliteredByTag) {
+        private bool FilterChildren(TreeNodeAdv tna, Node n, bool parentIsUnfilteredDates, bool parentIsUnfilteredActions, bool parentIsUnfilteredByTag) {
             bool returnValue = false;
             n.Highlighted = false;
             n.Filtered = false;
             tna.IsExpanded = false;
 
             // No checked tags means no tag filter.
-            bool shouldBeUnfilteredByTag = _checkedTags.Count == 0 || parentIsUnfiliteredByTag || ShouldBeUnfilteredByTag(n);
+            bool shouldBeUnfilteredByTag = _checkedTags.Count == 0 || parentIsUnfilteredByTag || ShouldBeUnfilteredByTag(n);
             bool shouldBeUnfilteredByDate = parentIsUnfilteredDates || ShouldBeUnfilteredByDate(n);
             bool shouldBeUnfilteredByAction = ShouldBeUnfilteredByAction(tna, n, parentIsUnfilteredActions);
             //go deeper

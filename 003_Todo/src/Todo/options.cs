@@ -57,7 +57,7 @@ namespace Todo
 			Utility.Settings.ShowAlertsOnStartup = checkAlerts.Checked;
 		}
 
-		private void numericUpDown1_ValueChanged(object sender, EventArgs e)
+		private void deleteActionsNumeric_ValueChanged(object sender, EventArgs e)
 		{
 			// Zero would read as off under the greater-than-zero test on load, so the smallest
 			// count is 1. Assigning 1 runs this handler once more before the write below.
@@ -89,7 +89,7 @@ namespace Todo
 			Utility.Settings.ConfirmOnDelete = _confirmOnDelete.Checked;
 		}
 
-		private void checkBox1_CheckedChanged(object sender, EventArgs e)
+		private void _alertTodayActions_CheckedChanged(object sender, EventArgs e)
 		{
 			Utility.Settings.AlertTodaysActions = _alertTodayActions.Checked;
 		}
@@ -231,7 +231,7 @@ namespace Todo
             0,
             0,
             0});
-            this.deleteActionsNumeric.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged);
+            this.deleteActionsNumeric.ValueChanged += new System.EventHandler(this.deleteActionsNumeric_ValueChanged);
             // 
             // deleteActionsCheck
             // 
@@ -277,7 +277,7 @@ namespace Todo
             this._alertTodayActions.TabIndex = 5;
             this._alertTodayActions.Text = "Create alerts for actions that start today.";
             this._alertTodayActions.UseVisualStyleBackColor = true;
-            this._alertTodayActions.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this._alertTodayActions.CheckedChanged += new System.EventHandler(this._alertTodayActions_CheckedChanged);
             // 
             // _createExtraAlerts
             // 
