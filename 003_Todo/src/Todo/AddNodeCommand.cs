@@ -76,7 +76,7 @@ namespace Todo
                 foreach (TreeNodeAdv n in _selectedNodes)
                 {
                     Node sel = (Node)n.Tag;
-                    Node added = new Node("New Action.", NodeStatus.Current);
+                    Node added = new Node(Todo.DEFAULT_NEW_ACTION_TEXT, NodeStatus.Current);
                     _todo.SetImage(added);
                     // Any option other than 1 or 2 adds nothing, and FindNodeByTag then finds no
                     // view node for the new Node.
@@ -111,7 +111,7 @@ namespace Todo
             }
             else
             {
-                Node added = new Node("New Action.", NodeStatus.Current);
+                Node added = new Node(Todo.DEFAULT_NEW_ACTION_TEXT, NodeStatus.Current);
                 _todo.SetImage(added);
                 _todo._model.Nodes.Add(added);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Todo;
 using Aga.Controls.Tree;
 using System.Collections;
 

@@ -43,7 +43,7 @@ namespace Todo
                 // A parent Tag of null stands for the root, so the node goes into the model's
                 // top-level list.
                 if (_newParent.Tag == null)
-                    _todo._model.Nodes.Insert(((Int32)_newIndexes[i]), (Node)node.Tag);
+                    _todo._model.Nodes.Insert((Int32)_newIndexes[i], (Node)node.Tag);
                 else
                     ((Node)_newParent.Tag).Nodes.Insert((Int32)_newIndexes[i], (Node)node.Tag);
                 // Row height is set again after every reinsert, because the node is shown in a new
@@ -64,7 +64,7 @@ namespace Todo
                 // Each node returns to its own old parent, so nodes taken from several parents are
                 // restored.
                 if (((TreeNodeAdv)_oldParents[i]).Tag == null)
-                    _todo._model.Nodes.Insert(((Int32)_oldIndexes[i]), (Node)node.Tag);
+                    _todo._model.Nodes.Insert((Int32)_oldIndexes[i], (Node)node.Tag);
                 else
                     ((Node)((TreeNodeAdv)_oldParents[i]).Tag).Nodes.Insert((Int32)_oldIndexes[i], (Node)node.Tag);
                 _todo.SetHeight((Node)node.Tag, node);

@@ -256,7 +256,6 @@ namespace Todo {
                 // View nodes are looked up before anything is detached, while the actions are
                 // still in the tree.
                 nodes = new TreeNodeAdv[_doneOldActions.Count];
-                i = 0;
                 foreach (Node n in _doneOldActions) {
                     nodes[i] = viewTree.FindNodeByTag(n);
                     i++;
@@ -281,11 +280,10 @@ namespace Todo {
         }
 
         private void DeleteOldChildren(Node n) {
-            DateTime compDate = n.CompletedDate;
             // CompletedDate is MinValue while an action is not done. Example with 7 days: an
             // action completed on the 1st is removed from the 8th on. A collected node takes its
             // children with it, so the search does not go below it.
-            if (n.CompletedDate > DateTime.MinValue && compDate.AddDays(Settings.DeleteDoneActions).Date <= DateTime.Today) {
+            if (n.CompletedDate > DateTime.MinValue && n.CompletedDate.AddDays(Settings.DeleteDoneActions).Date <= DateTime.Today) {
                 _doneOldActions.Add(n);
             } else {
                 foreach (Node child in n.Nodes) {
@@ -1070,10 +1068,10 @@ namespace Todo {
                         indexes.Add(t.Index + i);
                         oldParents.Add(t.Parent);
                         Changed(false);
-                        (t.Tag as Node).Parent = dropNode;
-                        SetHeight(t.Tag as Node, t);
+                        n.Parent = dropNode;
+                        SetHeight(n, t);
                         update = true;
-                        newChildIndexes.Add((t.Tag as Node).Index);
+                        newChildIndexes.Add(n.Index);
                         i++;
                     }
                 }
@@ -1098,14 +1096,13 @@ namespace Todo {
                         tnaMoved.Add(t);
                         oldParents.Add(t.Parent);
                         indexes.Add(t.Index + i);
-                        (t.Tag as Node).Parent = null;
+                        n.Parent = null;
                         i++;
                     }
                 }
-                int index = -1;
                 // IndexOf gives -1 when dropping after the last child, since NextNode is then
                 // null. In that case the nodes are appended.
-                index = parentDropNode.Nodes.IndexOf(nextDropNode);
+                int index = parentDropNode.Nodes.IndexOf(nextDropNode);
                 foreach (TreeNodeAdv t in nodes) {
                     Node n = t.Tag as Node;
                     if (n != parentDropNode && !n.Contains(parentDropNode)) {
@@ -1120,7 +1117,7 @@ namespace Todo {
                         }
                         newChildIndexes.Add(n.Index);
                     }
-                    SetHeight(t.Tag as Node, t);
+                    SetHeight(n, t);
                 }
             }
             // The old parents and the old and new positions are recorded so the move can be
@@ -1158,7 +1155,7 @@ namespace Todo {
                 tnas[i] = t;
                 dates[i] = n.DueDate;
                 ++i;
-                (t.Tag as Node).DueDate = DateTime.MinValue;
+                n.DueDate = DateTime.MinValue;
             }
             // One command holds each node's previous date and the single new date.
             CommandPerformed(new EditDateCommand(this, tnas, dates, DateTime.MinValue, false));
@@ -1215,7 +1212,7 @@ namespace Todo {
                 tnas[i] = t;
                 dates[i] = n.BeginDate;
                 ++i;
-                (t.Tag as Node).BeginDate = DateTime.MinValue;
+                n.BeginDate = DateTime.MinValue;
                 // Row height depends on the start date when actions are hidden until they start.
                 SetHeight(n, t);
             }
@@ -1423,8 +1420,7 @@ namespace Todo {
                     if (n.Overdue) {
                         e.BackgroundBrush = Settings.PastDueBrush;
                     } else {
-                        DateTime today = n.DueDate;
-                        if (today.Date == DateTime.Today) {
+                        if (n.DueDate.Date == DateTime.Today) {
                             e.BackgroundBrush = Settings.TodayDueBrush;
                         }
                     }
@@ -1449,10 +1445,9 @@ namespace Todo {
                 }
             }
             //this should set the highlight, unless you are trying to highlight the due date.
-            if (n.Highlighted && !(sender as NodeTextBox).IsDate ) {
+            if (n.Highlighted && !tb.IsDate ) {
                 e.BackgroundBrush = Settings.HighlightBrush;
-                int nodeLevel = e.Node.Level;
-                if (nodeLevel == 1)
+                if (level == 1)
                 {
                     e.TextColor = Settings.Level0Color;
                 }
@@ -1466,7 +1461,7 @@ namespace Todo {
 
             #region tag textbox
             // Tag text always uses its own font and colour, overriding whatever was set above.
-            if ((sender as NodeTextBox).IsTags) {
+            if (tb.IsTags) {
                 if (level == 1) {
                     e.Font = Settings.Level0TagTextFont;
                     e.TextColor = Settings.Level0TagColor;
